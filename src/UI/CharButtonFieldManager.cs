@@ -1,0 +1,50 @@
+using System;
+using System.Windows.Forms;
+
+namespace UI
+{
+  /// <summary>
+  /// Button field whose click is wired only when the field is editable; the handler and SetValue do
+  /// nothing, so the button carries no value.
+  /// </summary>
+  public class CharButtonFieldManager:FieldManager
+  {
+    private Button box;
+
+    public override Control Control
+    {
+      get { return box; }
+    }
+
+    public override Control CreateControl()
+    {
+      box = new Button();
+
+      if( Cell.Autosize.Length >0 )
+      {
+        box.AutoSize = true;
+        // Any non-empty autosize turns sizing on; only the exact value "shrink" also lets it
+        // shrink below its initial size.
+        if( Cell.Autosize == "shrink" )
+        {
+          box.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+        }
+      }
+
+      if( ! ReadOnly )
+      {
+        box.Click += new EventHandler(box_Click);
+      }
+
+      return box;
+    }
+
+    void box_Click(object sender, EventArgs e)
+    {
+    }
+
+    public override void SetValue(object value)
+    {
+    }
+  }
+}

@@ -1,0 +1,17 @@
+using System.Linq;
+namespace Utils
+{
+    public class FieldsEqual<T> : IRecordEqualer<T> where T : IRecord
+    {
+        string[] fields_;
+
+        public FieldsEqual(params string[] fields)
+        {
+            fields_ = fields.ToArray();
+        }
+        public override bool Compare(T item1, T item2)
+        {
+            return !fields_.Any(f => item1.get(f).Equals(item2.get(f)));
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Utils;
+
+namespace Utils.Service
+{
+    public static class Login
+    {
+        public delegate List<object> LoadUsersMethod();
+        public delegate bool LoginUserMethod(int userId, string password);
+        
+        public static void Authentificate(LoadUsersMethod loadUsers, LoginUserMethod loginUser, string userIdField = "Id", string userNameField = "Name")
+        {
+            var fl = new LoginForm(loadUsers, loginUser, userIdField,userNameField);
+            if (TELBELIA.App.Icon != null)
+            {
+                fl.Icon = TELBELIA.App.Icon;
+            }
+            fl.ShowDialog();
+        }
+    }
+}
