@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace UI
 {
   /// <summary>
-  /// Button field whose click is wired only when the field is editable; the handler and SetValue do
-  /// nothing, so the button carries no value.
+  /// Button field whose click is wired only when the field is editable; it shows its value as the
+  /// caption and reports a click as ButtonFieldManager does.
   /// </summary>
   public class CharButtonFieldManager:FieldManager
   {
@@ -41,10 +41,12 @@ namespace UI
 
     void box_Click(object sender, EventArgs e)
     {
+      Editor.FieldClick( Cell.Member, this );
     }
 
     public override void SetValue(object value)
     {
+      box.Text = value == null ? String.Empty : value.ToString();
     }
   }
 }

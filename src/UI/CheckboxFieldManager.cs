@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using New.Data;
-using New.Common;
-
 
 namespace UI
 {
@@ -45,26 +42,38 @@ namespace UI
     public override void SetValue(object value)
     {
       blocked = true;
-      // Null and unknown types clear the box or leave it unchanged; numbers are checked when they
-      // are non-zero, for example 2 gives true and 0 gives false.
+      bool? check = ToChecked( value );
+      if( check != null )
+      {
+        box.Checked = check.Value;
+      }
+      blocked = false;
+    }
+
+    /// <summary>
+    /// Null clears the box and unknown types give null, which leaves it unchanged; numbers are
+    /// checked when they are non-zero, for example 2 gives true and 0 gives false.
+    /// </summary>
+    internal static bool? ToChecked( object value )
+    {
       if( value == null )
       {
-        box.Checked = false;
+        return false;
       }
       else if( value.GetType() == typeof( bool ))
       {
-        box.Checked = (bool)value;
+        return (bool)value;
       }
       else if( value.GetType() == typeof( bool? ))
       {
-        box.Checked = ((bool?)value).Value;
+        return ((bool?)value).Value;
       }
       else if( value is int || value is uint || value is sbyte || value is byte || value is short || value is ushort
        || value is long || value is ulong || value is float || value is double || value is decimal )
       {
-        box.Checked = Convert.ToBoolean( value );
+        return Convert.ToBoolean( value );
       }
-      blocked = false;
+      return null;
     }
   }
 }

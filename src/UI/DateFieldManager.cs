@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using DTime = System.DateTime;
 using Utils.Dialog;
 
 namespace UI
@@ -52,7 +51,7 @@ namespace UI
         dialog.UseEmpty = true;
       }
 
-      dialog.Date = d == null ? ((DTime) DateTime.Today).Date : ((DateTime?) d).Value.Date ;
+      dialog.Date = d == null ? DateTime.Today : ((DateTime?) d).Value.Date ;
 
       if( dialog.ShowDialog() == DialogResult.OK )
       {

@@ -2,9 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using New.Data;
-using New.Common;
-
 namespace UI
 {
   public class MaskFieldManager:FieldManager

@@ -1,14 +1,10 @@
 using System;
 using System.Windows.Forms;
 
-using New.Data;
-using New.Common;
-
 namespace UI
 {
   /// <summary>
-  /// Radio field; both the change handler and SetValue are empty, so it neither shows nor reports a
-  /// value.
+  /// Radio field that takes and reports its value as CheckboxFieldManager does.
   /// </summary>
   public class RadioFieldManager:FieldManager
   {
@@ -32,13 +28,21 @@ namespace UI
       return box;
     }
 
+    private bool blocked;
     void box_CheckedChanged(object sender, EventArgs e)
     {
+      if (!blocked)
+        ValueChanged(box.Checked);
     }
 
 
     public override void SetValue(object value)
     {
+      blocked = true;
+      bool? check = CheckboxFieldManager.ToChecked(value);
+      if (check != null)
+        box.Checked = check.Value;
+      blocked = false;
     }
   }
 }

@@ -32,13 +32,14 @@ namespace UI
 
 		public void UpdateValue(object value, FieldManager field)
 		{
-			// Mapped types are saved through DBMapper straight from Current's property; SaveField
-			// is used only when the member is not mapped.
+			// Mapped types get the value in Current's property and are saved through DBMapper;
+			// SaveField is used only when the member is not mapped.
 			if (DBMapper.MapStorage.IsMapped(typeof(T)))
 			{
 				DBMapper.MappedProperty mp = DBMapper.MapStorage.Get<T>().GetByPropertyName(field.Cell.Member);
 				if (mp != null)
 				{
+					mp.Property.SetValue(Current, value, null);
 					DBMapper.Service.Saver.Update<T>(Current, new DBMapper.MappedProperty[] { mp });
 					return;
 				}

@@ -5,9 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Xml;
 
-using New.Data;
-using New.Common;
-
 namespace UI
 {
   /// <summary>
@@ -337,7 +334,11 @@ namespace UI
 
           FieldManager control = CreateManager( c.Type );
 
-          // Null from CreateManager (unknown type) throws here, before the null check below.
+          // An unknown type leaves its cell empty and adds no field.
+          if( control == null ) {
+            colIndex += c.ColSpan;
+            continue;
+          }
           control.Editor = editor;
 
           // A table marked read-only makes every field read-only; the readonly style marks a

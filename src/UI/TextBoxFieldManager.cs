@@ -3,9 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using New.Data;
-using New.Common;
-
 namespace UI
 {
   public class TextBoxFieldManager:FieldManager

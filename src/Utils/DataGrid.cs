@@ -514,7 +514,7 @@ namespace Utils
                 {
                     // Only the date part is kept. Null comes back when the dialog allows an empty
                     // date and none is picked.
-                    newValue = f.Date != null ? new DateTime?(f.Date.Date) : default(DateTime?);
+                    newValue = f.Date != null ? new DateTime?(f.Date.Value.Date) : default(DateTime?);
                 }
             }
             else
@@ -529,7 +529,7 @@ namespace Utils
                 {
                     // Parsing uses the current culture. Text that doesn't convert throws out of
                     // EditCell before anything is set.
-                    newValue = Convert.ChangeType(f.Value, col.Property.Property.PropertyType);
+                    newValue = Convert.ChangeType(f.Value, underType ?? colType);
                 }
             }
 

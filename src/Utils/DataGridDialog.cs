@@ -161,7 +161,7 @@ namespace Utils
             int rowIndex = (int)(sender as MenuItem).Tag;
 
             var item = data_.GetItem(rowIndex);
-            if (!data_.Delete(item, out result))
+            if (!data_.Delete(item, ref result))
                 MessageBox.Show(result);
         }
 
@@ -246,7 +246,7 @@ namespace Utils
         private void toolStripButton2_Click_1(object sender, EventArgs e)
         {
             string result = string.Empty;
-            if (!data_.SaveNewItem(out result))
+            if (!data_.SaveNewItem(ref result))
                 MessageBox.Show(result);
         }
 

@@ -11,7 +11,7 @@ namespace Utils
         }
         public override bool Compare(T item1, T item2)
         {
-            return !fields_.Any(f => item1.get(f).Equals(item2.get(f)));
+            return fields_.All(f => object.Equals(item1.get(f), item2.get(f)));
         }
     }
 }

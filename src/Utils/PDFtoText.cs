@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using iTextSharp.text;
 using iTextSharp.text.pdf;
 using iTextSharp.text.pdf.parser;
 
@@ -46,7 +45,7 @@ namespace Utils
         {
             var res = new List<string>();
 
-            var minHeight = lines_.Where(x => x.Height > 0).Min(x => x.Height);
+            var minHeight = lines_.Where(x => x.Height > 0).Select(x => x.Height).DefaultIfEmpty(1).Min();
 
             var spacing = getter_(lines_);
 

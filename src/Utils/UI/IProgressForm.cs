@@ -1,0 +1,6 @@
+namespace Utils.UI
+{
+    public interface IProgressForm
+    {
+    }
+}
