@@ -5,8 +5,10 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
+using Xunit;
 
 namespace Tests
 {
@@ -57,33 +59,39 @@ namespace Tests
     static class Ui
     {
         /// <summary>
-        /// Runs the steps, one a tick, on the next form of type F that opens after this call; each
-        /// step waits until that form is shown. Past ten seconds every open form is closed, so a
-        /// test that waits in vain fails instead of hanging.
+        /// Calls open, which shows a modal dialog, and runs the steps, one a tick, on the form of
+        /// type F that it opens. A failed step, or a dialog still open ten seconds on, closes the
+        /// forms it opened and fails the caller.
         /// </summary>
-        public static void Run<F>(params Action<F>[] steps) where F : Form
+        public static void Modal<F>(Action open, params Action<F>[] steps) where F : Form
         {
             var before = Application.OpenForms.Cast<Form>().ToList();
+            Exception failure = null;
             int next = 0, ticks = 0;
             var t = new Timer { Interval = 50 };
             t.Tick += (s, e) =>
             {
-                if (++ticks > 200)
-                {
-                    t.Stop();
-                    foreach (var f in Application.OpenForms.Cast<Form>().ToList())
-                        f.Close();
-                    return;
-                }
-                var form = Application.OpenForms.OfType<F>().LastOrDefault(x => x.Visible && !before.Contains(x));
-                if (form == null)
-                    return;
                 t.Stop();
-                steps[next++](form);
-                if (next < steps.Length)
+                var form = Application.OpenForms.OfType<F>().LastOrDefault(x => x.Visible && !before.Contains(x));
+                if (++ticks > 200)
+                    failure = new TimeoutException(typeof(F).Name + " was still open after step " + next);
+                else if (form != null && next < steps.Length)
+                {
+                    try { steps[next++](form); }
+                    catch (Exception ex) { failure = ex; }
+                }
+                if (failure == null)
                     t.Start();
+                else
+                    foreach (var f in Application.OpenForms.Cast<Form>().Except(before).ToList())
+                        f.Close();
             };
             t.Start();
+            try { open(); }
+            finally { t.Dispose(); }
+            if (failure != null)
+                ExceptionDispatchInfo.Capture(failure).Throw();
+            Assert.Equal(steps.Length, next);
         }
 
         public static C Find<C>(Control root, Func<C, bool> match = null) where C : Control
@@ -104,7 +112,10 @@ namespace Tests
 
         public static T Field<T>(object o, string name)
         {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+            var type = o.GetType();
+            while (type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) == null)
+                type = type.BaseType;
+            return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
         /// <summary>
