@@ -63,10 +63,14 @@ namespace Tests
                 });
             Assert.Equal("Cid", Db.Exec("SELECT Name FROM person WHERE Id = 3"));
 
+            string error = null;
+            Assert.True(data.Delete(data.GetItem(1), ref error));
+            Assert.Null(Db.Exec("SELECT Id FROM person WHERE Name = 'Bob'"));
+
             Person picked = null;
             Ui.Modal<DataGridDialog>(() => picked = DataGridDialog.SelectSingle(new DataGrid<Person>(), false),
                 d => DoubleClick(Ui.Field<DataGridView>(d, "grid"), NameCol, 1));
-            Assert.Equal("Bob", picked.Name);
+            Assert.Equal("Cid", picked.Name);
         }
 
         [Fact]
@@ -165,6 +169,8 @@ namespace Tests
             Assert.True(data.SaveNewItem(ref error));
             Assert.Equal(2L, added.Id);
             Assert.Equal(2L, Db.Exec("SELECT COUNT(*) FROM person"));
+            data.EditCell(added, ActiveCol);
+            Assert.Equal(1L, Db.Exec("SELECT Active FROM person WHERE Id = 2"));
 
             Assert.True(data.Delete(ann, ref error));
             Assert.Equal(2L, Db.Exec("SELECT Id FROM person"));
