@@ -1,10 +1,11 @@
+// Stand-in for the host program's application class, which this library is a part of: only the
+// icon that the login dialog reads.
 using System.Drawing;
 
 namespace TELBELIA
 {
 	/// <summary>
-	/// The host program's application class, of which the library reads only the icon for its
-	/// dialogs; null until the caller sets it.
+	/// Icon is null until the caller sets it.
 	/// </summary>
 	public static class App
 	{

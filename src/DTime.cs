@@ -110,7 +110,7 @@ public class DTime
 	}
 
 	/// <summary>
-	/// Expects "h:mm AM" or "h:mm PM". 12 PM stays 12, other PM hours add 12, and % 24 turns 12 AM
+	/// Expects "h:mm AM" or "h:mm PM". 12 PM stays 12, other PM hours add 12, and 12 AM turns
 	/// into 0. Input without a colon or marker returns TimeSpan.Zero.
 	/// </summary>
 	public static TimeSpan PM_AMTimeFrom(string s)
@@ -126,7 +126,8 @@ public class DTime
 			{
 				if (hours != 12 && result == "PM")
 					hours += 12;
-				hours %= 24;
+				else if (hours == 12 && result == "AM")
+					hours = 0;
 
 				int minute = System.Convert.ToInt32(s.Substring(pos+1, pos1 - pos - 1).Trim());
 				return new TimeSpan(hours, minute, 0);

@@ -35,6 +35,7 @@ namespace Tests
             Assert.Equal("12:00 PM", DTime.ToPM_AM_Time(new TimeSpan(12, 0, 0)));
             Assert.Equal("00:15 AM", DTime.ToPM_AM_Time(new TimeSpan(0, 15, 0)));
             Assert.Equal(new TimeSpan(12, 30, 0), DTime.PM_AMTimeFrom("12:30 PM"));
+            Assert.Equal(new TimeSpan(0, 30, 0), DTime.PM_AMTimeFrom("12:30 AM"));
             Assert.Equal(TimeSpan.Zero, DTime.PM_AMTimeFrom("1230"));
             // spans over a day keep their hours; short text is padded
             Assert.Equal("27:05", DTime.ToTime(new TimeSpan(1, 3, 5, 0)));
