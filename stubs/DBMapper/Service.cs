@@ -33,15 +33,31 @@ namespace DBMapper.Service
         }
 
         /// <summary>
-        /// Runs work on conn inside a transaction, committed at the end and rolled back on an
-        /// error; a closed connection is opened for it and closed again.
+        /// Runs work with conn open; a closed connection is opened for it and closed again.
         /// </summary>
-        internal static void InTransaction(IDbConnection conn, Action<IDbCommand> work)
+        internal static void WhileOpen(IDbConnection conn, Action work)
         {
             bool opened = conn.State != ConnectionState.Open;
             if (opened)
                 conn.Open();
             try
+            {
+                work();
+            }
+            finally
+            {
+                if (opened)
+                    conn.Close();
+            }
+        }
+
+        /// <summary>
+        /// Runs work on conn inside a transaction, committed at the end and rolled back on an
+        /// error.
+        /// </summary>
+        internal static void InTransaction(IDbConnection conn, Action<IDbCommand> work)
+        {
+            WhileOpen(conn, () =>
             {
                 using (var tr = conn.BeginTransaction())
                 using (var cmd = conn.CreateCommand())
@@ -58,12 +74,7 @@ namespace DBMapper.Service
                         throw;
                     }
                 }
-            }
-            finally
-            {
-                if (opened)
-                    conn.Close();
-            }
+            });
         }
 
         internal static object ToPropertyType(object value, Type type)
@@ -156,38 +167,31 @@ namespace DBMapper.Service
     {
         /// <summary>
         /// Runs the command and builds a T from each row, column to property by the mapped column
-        /// name; a closed connection is opened for it and closed again.
+        /// name.
         /// </summary>
         public static List<T> LoadList<T>(IDbCommand command) where T : new()
         {
             var map = MapStorage.Get<T>();
             var list = new List<T>();
-            var conn = command.Connection;
-            bool opened = conn.State != ConnectionState.Open;
-            if (opened)
-                conn.Open();
-            try
+            Sql.WhileOpen(command.Connection, () =>
             {
                 using (var r = command.ExecuteReader())
                 {
+                    var columns = Enumerable.Range(0, r.FieldCount)
+                        .Select(i => map.Columns.FirstOrDefault(c => string.Equals(c.Column, r.GetName(i), StringComparison.OrdinalIgnoreCase)))
+                        .ToList();
                     while (r.Read())
                     {
                         var item = new T();
-                        for (int i = 0; i < r.FieldCount; i++)
+                        for (int i = 0; i < columns.Count; i++)
                         {
-                            var mp = map.Columns.FirstOrDefault(c => string.Equals(c.Column, r.GetName(i), StringComparison.OrdinalIgnoreCase));
-                            if (mp != null)
-                                mp.Property.SetValue(item, Sql.ToPropertyType(r.GetValue(i), mp.Property.PropertyType), null);
+                            if (columns[i] != null)
+                                columns[i].Property.SetValue(item, Sql.ToPropertyType(r.GetValue(i), columns[i].Property.PropertyType), null);
                         }
                         list.Add(item);
                     }
                 }
-            }
-            finally
-            {
-                if (opened)
-                    conn.Close();
-            }
+            });
             return list;
         }
     }
