@@ -148,6 +148,7 @@ public class DTime
 	/// </summary>
 	public static bool IsBetween(DateTime dt, DTime dt1, DTime dt2)
 	{
+		dt = dt.Date;
 		if (dt1 == null && dt2 == null)
 			return true;
 		if (dt1 == null && dt <= dt2.Date)

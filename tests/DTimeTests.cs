@@ -86,6 +86,10 @@ namespace Tests
             Assert.True(DTime.IsBetween(d, null, after));
             Assert.False(DTime.IsBetween(d, after, null));
             Assert.False(DTime.IsBetween(d, null, before));
+            // any time on the last day is between
+            var lastDay = new DateTime(2020, 5, 20, 10, 0, 0);
+            Assert.True(DTime.IsBetween(lastDay, before, after));
+            Assert.True(DTime.IsBetween(lastDay, null, after));
             Assert.Equal("05/01/2020", DTime.IntervalText(before, null));
 
             // null ends are open

@@ -11,13 +11,15 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Calls go to an HttpListener on 127.0.0.1 that answers each request with its method, content
-    /// type and body, or with status 500 on the path /fail.
+    /// Calls go to an HttpListener on 127.0.0.1 that answers each request with a Content-Length, the
+    /// cookie seen=(its count of requests), and the request's method, content type and body; with
+    /// the cookies it was sent on the path /cookie, and with status 500 on the path /fail.
     /// </summary>
     public class HttpTests : IDisposable
     {
         HttpListener listener_ = new HttpListener();
         string url_;
+        int served_;
 
         public HttpTests()
         {
@@ -38,7 +40,10 @@ namespace Tests
                 {
                     var ctx = listener_.GetContext();
                     var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-                    var answer = Encoding.UTF8.GetBytes(ctx.Request.HttpMethod + " " + ctx.Request.ContentType + " " + body);
+                    var answer = Encoding.UTF8.GetBytes(ctx.Request.Url.AbsolutePath == "/cookie" ? ctx.Request.Headers["Cookie"] + ""
+                        : ctx.Request.HttpMethod + " " + ctx.Request.ContentType + " " + body);
+                    ctx.Response.SetCookie(new Cookie("seen", (++served_).ToString(), "/"));
+                    ctx.Response.ContentLength64 = answer.Length;
                     ctx.Response.StatusCode = ctx.Request.Url.AbsolutePath == "/fail" ? 500 : 200;
                     ctx.Response.ContentType = "text/plain; charset=utf-8";
                     ctx.Response.OutputStream.Write(answer, 0, answer.Length);
@@ -60,8 +65,8 @@ namespace Tests
         public void J12_HttpCalls()
         {
             string resp = null;
-            Assert.True(Http.postForm(url_, ref resp, new Dictionary<string, string> { { "a", "1+1" }, { "b", "x" } }));
-            Assert.Equal("POST application/x-www-form-urlencoded a=1%2B1&b=x", resp);
+            Assert.True(Http.postForm(url_, ref resp, new Dictionary<string, string> { { "a", "1+1" }, { "b", "rock & roll=%" } }));
+            Assert.Equal("POST application/x-www-form-urlencoded a=1%2B1&b=rock+%26+roll%3D%25", resp);
             Assert.True(Http.postForm(url_, ref resp, "n", "v", "m", "w"));
             Assert.Equal("POST application/x-www-form-urlencoded n=v&m=w", resp);
             Assert.True(Http.postJSon(url_, ref resp, "{\"a\":1}", 4));
@@ -70,6 +75,11 @@ namespace Tests
             Assert.Equal("POST text/xml; charset=utf-8 <a/>", resp);
             Assert.True(Http.getRequest(url_, ref resp));
             Assert.Equal("GET  ", resp);
+            // the cookie of an earlier answer goes back with the next call
+            Assert.True(Http.postForm(url_ + "cookie", ref resp));
+            Assert.Equal("seen=5", resp);
+            Assert.True(Http.getRequest(url_ + "cookie", ref resp));
+            Assert.Equal("seen=6", resp);
         }
 
         [Fact]

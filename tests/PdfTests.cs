@@ -14,7 +14,7 @@ namespace Tests
     {
         /// <summary>
         /// Page 1: "Hello" and "World" on one line, "Second" below it, and "Third" after a double
-        /// gap; page 2: a single line.
+        /// gap; page 2: one line, its second word drawn 0.4 pt higher.
         /// </summary>
         static string WritePdf()
         {
@@ -25,7 +25,9 @@ namespace Tests
             page.AddText("World", 12, new PdfPoint(150, 700), font);
             page.AddText("Second", 12, new PdfPoint(50, 680), font);
             page.AddText("Third", 12, new PdfPoint(100, 640), font);
-            builder.AddPage(600, 800).AddText("Alone", 12, new PdfPoint(25, 700), font);
+            var second = builder.AddPage(600, 800);
+            second.AddText("Left", 12, new PdfPoint(25, 700), font);
+            second.AddText("Right", 12, new PdfPoint(100, 700.4), font);
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
             File.WriteAllBytes(path, builder.Build());
             return path;
@@ -43,8 +45,8 @@ namespace Tests
             Assert.Equal("", lines[2]);
             Assert.Equal(new string(' ', 20) + "Third", lines[3]);
 
-            // a page of one line
-            Assert.Equal(new string(' ', 5) + "Alone", PdfTextExtractor.GetTextFromPage(reader, 2, new MySimpleTextExtractionStrategy(l => 5f)));
+            // a page of one line, handed over in drawing order
+            Assert.Matches("^ {5}Left +Right$", PdfTextExtractor.GetTextFromPage(reader, 2, new MySimpleTextExtractionStrategy(l => 5f)));
         }
     }
 }

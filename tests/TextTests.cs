@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 using System.Windows.Forms;
 using Utils;
 using Xunit;
@@ -60,6 +61,8 @@ namespace Tests
             Assert.Equal("One Thousand Two Hundred Thirty Four", text.NumberToText(1234));
             Assert.Equal("Twelve Dollars Fifty cents", text.MoneyToText(12.5f));
             Assert.Equal("One Dollar", text.MoneyToText(1f));
+            Assert.Equal("Nineteen Dollars Ninety Nine cents", text.MoneyToText(19.99f));
+            Assert.Equal("One Dollar One cent", text.MoneyToText(1.01f));
             Assert.Equal("..ab", text.CharSpaceLeft("ab", 4, '.'));
             Assert.Equal("ab..", text.CharSpaceRight("ab", 4, '.'));
             Assert.Equal("abcde", text.CharSpaceLeft("abcde", 4, '.'));
@@ -88,8 +91,11 @@ namespace Tests
             var des = new Crypto3DES("8bytekey");
             var secret = des.Encrypt3DES("a secret text");
             Assert.NotEqual("a secret text", secret);
-            Assert.Equal("a secret text", des.Decrypt3DES(secret).TrimEnd('\0'));
-            Assert.NotEqual("a secret text", new Crypto3DES("otherkey").Decrypt3DES(secret).TrimEnd('\0'));
+            Assert.Equal("a secret text", des.Decrypt3DES(secret));
+            Assert.NotEqual("a secret text", new Crypto3DES("otherkey").Decrypt3DES(secret));
+            // both ways read the key with the Encoding property
+            var latin = new Crypto3DES("clé12345") { Encoding = Encoding.GetEncoding("iso-8859-1") };
+            Assert.Equal("café", latin.Decrypt3DES(latin.Encrypt3DES("café")));
         }
     }
 }

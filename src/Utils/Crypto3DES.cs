@@ -54,7 +54,7 @@ namespace Utils
         public byte[] Decrypt3DESBytes(byte[] Buffer)
         {
             DESCryptoServiceProvider DES = new DESCryptoServiceProvider();
-            DES.Key = Encoding.UTF8.GetBytes(this.Key);
+            DES.Key = Encoding.GetBytes(this.Key);
             DES.Mode = CipherMode.ECB;
             DES.Padding = PaddingMode.Zeros;
             var ict = DES.CreateDecryptor();
@@ -66,7 +66,7 @@ namespace Utils
         {
             var bt = Convert.FromBase64String(strString);
             var bt2 = this.Decrypt3DESBytes(bt);
-            return Encoding.GetString(bt2);
+            return Encoding.GetString(bt2).TrimEnd('\0');
         }
     }
 }

@@ -15,8 +15,7 @@ namespace Utils
         private const string ctJSon = "application/json";
 
         /// <summary>
-        /// Joins pairs as "key=value" with '&amp;'. Only '+' in values is escaped to %2B; keys and
-        /// all other characters are sent as given. A null form gives an empty body.
+        /// Joins form-encoded pairs as "key=value" with '&amp;'. A null form gives an empty body.
         /// </summary>
         private static string FormToString(Dictionary<string, string> form)
         {
@@ -24,7 +23,7 @@ namespace Utils
             if (form != null)
                 foreach (var pair in form)
                 {
-                    l.Add(pair.Key + "=" + pair.Value.Replace("+", "%2B"));
+                    l.Add(WebUtility.UrlEncode(pair.Key) + "=" + WebUtility.UrlEncode(pair.Value));
                 }
             string s = String.Join<string>("&", l);
             return s;
@@ -67,6 +66,7 @@ namespace Utils
                 normalReceive = true;
                 response = content;
             }
+            res.Close();
 
             return normalReceive;
         }
@@ -81,6 +81,7 @@ namespace Utils
             bool normal = false;
             var req = (HttpWebRequest)WebRequest.Create(url);
             req.Method = "POST";
+            req.CookieContainer = cookies;
             req.ContentType = contentType;
             try
             {
@@ -142,6 +143,7 @@ namespace Utils
         {
             var req = (HttpWebRequest)WebRequest.Create(url);
             req.Method = "GET";
+            req.CookieContainer = cookies;
 
             return response(req, ref resp, chunk);
         }

@@ -105,14 +105,14 @@ namespace iTextSharp.text.pdf.parser
     public static class PdfTextExtractor
     {
         /// <summary>
-        /// Hands the page's words to the strategy in reading order, top line first and left to
-        /// right within a line, and returns the strategy's text.
+        /// Hands the page's words to the strategy in the order the page draws them, and returns the
+        /// strategy's text.
         /// </summary>
         public static string GetTextFromPage(PdfReader reader, int pageNumber, ITextExtractionStrategy strategy)
         {
-            var words = reader.Document.GetPage(pageNumber).GetWords()
-                .OrderByDescending(w => w.Letters[0].StartBaseLine.Y)
-                .ThenBy(w => w.Letters[0].StartBaseLine.X);
+            var page = reader.Document.GetPage(pageNumber);
+            var letters = page.Letters.ToList();
+            var words = page.GetWords().OrderBy(w => letters.IndexOf(w.Letters[0]));
             foreach (var w in words)
             {
                 var s = w.Letters[0].StartBaseLine;
