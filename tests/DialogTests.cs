@@ -31,7 +31,7 @@ namespace Tests
         public void J20_LoginDialog()
         {
             var tries = new List<string>();
-            Login.LoadUsersMethod users = () => new List<object> { new { Id = 1, Name = "ann" }, new { Id = 2, Name = "bob" } };
+            Login.LoadUsersMethod users = () => new List<object> { new { Id = 1L, Name = "ann" }, new { Id = 2L, Name = "bob" } };
             Login.LoginUserMethod check = (id, password) => { tries.Add(id + ":" + password); return password == "right"; };
             Ui.Modal<LoginForm>(() => Login.Authentificate(users, check),
                 f =>
@@ -59,8 +59,16 @@ namespace Tests
             f.Start();
             f.SetTitle("Copy {0} files", 3);
             Assert.Equal("Copy 3 files", f.Text);
-            f.Range(0, 10);
-            f.Progress(5);
+            // text without arguments is shown as given
+            f.Title("100% {done}");
+            Assert.Equal("100% {done}", f.Text);
+            f.Message("Reading {backup}.csv");
+            Assert.Equal("Reading {backup}.csv", f.Controls["lblTitle"].Text);
+            // without the log both buttons are whole
+            Assert.True(f.ClientRectangle.Contains(f.Controls["btnClose"].Bounds));
+            f.Range(200, 210);
+            f.SetSubRange(150, 160);
+            f.Progress(205);
             Assert.True(f.Controls["btnStop"].Enabled);
             ((Button)f.Controls["btnStop"]).PerformClick();
             Assert.True(f.NeedToStop);
@@ -68,7 +76,7 @@ namespace Tests
             f.UseLog = true;
             f.Log("step");
             Assert.EndsWith("step", f.Controls["teLog"].Text);
-            f.Progress(10);
+            f.Progress(210);
             Assert.False(f.Controls["btnStop"].Enabled);
             Assert.True(f.Controls["btnClose"].Enabled);
             Assert.True(f.Abort());

@@ -105,16 +105,23 @@ namespace Tests
         {
             var t = new TableLayoutTemplate { ReadOnly = true };
             Assert.False(t.Load("<div></div>"));
-            Assert.True(t.Load("<table><tr><td type='bogus'></td><td type='text' name='after'></td></tr>"
-                + "<tr><td type='text' colspan='3' name='wide'></td></tr></table>"));
+            Assert.True(t.Load("<table><tr><td type='bogus'></td><td type='text' name='after'/><td type='text' name='next'/></tr>"
+                + "<tr><td type='text' colspan='3' name='wide'></td></tr>"
+                + "<tr><td type='button' member='Print' name='print'>Print</td>"
+                + "<td type='table'><table><tr><td type='text' name='inner'></td></tr></table></td></tr></table>"));
             var layout = new TableLayoutPanel();
             Assert.True(t.Make(layout, new ItemEditor()));
-            // the unknown cell stays empty and adds no field, but takes its column
-            Assert.Equal(2, t.Fields.Count);
+            // the unknown cell stays empty and adds no field, but takes its column; an empty cell
+            // ends where it stands
+            Assert.Equal(5, t.Fields.Count);
             Assert.Equal(1, layout.GetColumn(t.GetControl("after")));
+            Assert.Equal(2, layout.GetColumn(t.GetControl("next")));
             Assert.Equal(3, layout.GetColumnSpan(t.GetControl("wide")));
             Assert.Equal(3, layout.ColumnCount);
-            Assert.True(t.Fields.All(f => f.ReadOnly));
+            Assert.Equal("Print", t.GetButton("print").Text);
+            // a read-only table makes the fields of its nested tables read-only too
+            Assert.True(t.AllFields.All(f => f.ReadOnly));
+            Assert.True(((TextBox)t.GetControl("inner")).ReadOnly);
         }
 
         [Fact]

@@ -118,7 +118,10 @@ namespace Tests
             Ui.Modal<AskText>(() => data.EditCell(ann, NameCol), a => { a.Value = "123456"; Ui.Click(a, "Ok"); });
             Assert.Equal("123-456", Db.Exec("SELECT Name FROM person"));
 
-            Ui.Modal<AskDate>(() => data.EditCell(ann, BornCol), a => { a.Date = new DateTime(2001, 2, 3, 10, 0, 0); Ui.Click(a, "Ok"); });
+            // the date dialog starts at the cell's date, or empty
+            Ui.Modal<AskDate>(() => data.EditCell(ann, BornCol), a => { Assert.Null(a.Date); a.Date = new DateTime(2001, 2, 3, 10, 0, 0); Ui.Click(a, "Ok"); });
+            Assert.Equal(new DateTime(2001, 2, 3), ann.Born);
+            Ui.Modal<AskDate>(() => data.EditCell(ann, BornCol), a => { Assert.Equal(new DateTime(2001, 2, 3), a.Date); Ui.Click(a, "Ok"); });
             Assert.Equal(new DateTime(2001, 2, 3), ann.Born);
 
             Ui.Modal<AskItem>(() => data.EditCell(ann, SalaryCol), a => { Ui.Find<ListBox>(a).SelectedIndex = 1; Ui.Click(a, "Ok"); });
@@ -151,15 +154,20 @@ namespace Tests
             var data = Bound(new DataGrid<Person> { GetConnection = () => new SqliteConnection(cs) });
             string error = null;
             data.CreateNewItem();
+            var added = (Person)data.NewItem;
+            // a rebind keeps the pending new item's row
+            data.Bind();
+            Assert.Equal(0, data.GetIndex(added));
             var ann = data.GetItem(1);
             Assert.False(data.Delete(ann, ref error));
             Assert.Equal("Can't delete while new item not saved or cancelled", error);
 
-            // edits of a new item stay in memory until it is saved
-            var added = (Person)data.NewItem;
+            // edits of a new item stay in memory until it is saved; a saved row's are written
             data.EditCell(added, ActiveCol);
+            data.EditCell(ann, ActiveCol);
             Assert.True(added.Active);
             Assert.Equal(1L, Db.Exec("SELECT COUNT(*) FROM person"));
+            Assert.Equal(1L, Db.Exec("SELECT Active FROM person"));
             data.CancelNewItem();
             Assert.False(data.IsNewItemMode);
             Assert.Equal(0, data.GetIndex(ann));

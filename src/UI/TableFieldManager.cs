@@ -46,6 +46,7 @@ namespace UI
       }
 
 
+      Cell.Table.ReadOnly = ReadOnly;
       // Builds the inner table into this panel. On failure null is returned, and the caller then
       // adds no control for this cell.
       if (! Cell.Table.Make( layout_, Editor ) )

@@ -192,10 +192,10 @@ namespace UI
             // short.
             text_ = r.ReadString();
           }
-          else if( type_.ToUpper() == "CHECKBOX" || type_.ToUpper() == "RADIO" ) {
+          else if( type_.ToUpper() == "CHECKBOX" || type_.ToUpper() == "RADIO" || type_.ToUpper() == "BUTTON" ) {
             text_ = r.ReadString();
           }
-          else {
+          else if( ! r.IsEmptyElement ) {
             while( r.Read()) {
               if( r.Name.ToUpper() == "TD" && r.NodeType == XmlNodeType.EndElement ) {
                 break;

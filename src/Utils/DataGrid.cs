@@ -183,9 +183,11 @@ namespace Utils
 
         protected void BindData(IEnumerable<T> items)
         {
-            // Rebinding replaces every row. In-memory filtering happens only when the panel
+            // Rebinding replaces every row but a pending new item's. In-memory filtering happens only when the panel
             // doesn't filter on the database.
             ItemIndex.Clear();
+            if (IsNewItemMode)
+                InsertItem(newItem_);
 
             FilterPanel<T> fp = FilterPanel == null ? null : FilterPanel.ApplyOnDB ? null : FilterPanel;
 
@@ -509,6 +511,7 @@ namespace Utils
                 AskDate f = new AskDate();
                 if (underType != null && !col.IsNotNull)
                     f.UseEmpty = true;
+                f.Date = newValue as DateTime?;
 
                 if (f.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
@@ -538,7 +541,7 @@ namespace Utils
             // Only the edited column is updated in the database. On failure, the object gets its
             // original value back so the row matches the database. A new item is only changed in
             // memory until SaveNewItem runs.
-            if (IsNewItemMode == false)
+            if (!ReferenceEquals(item, newItem_))
             {
                 try
                 {

@@ -31,7 +31,7 @@ namespace Utils.Dialog
             set
             {
                 cbEmpty.Checked = value == null;
-                if (value != null)
+                if (value != null && value.Value >= dtDate.MinDate)
                     dtDate.Value = value.Value;
             }
         }

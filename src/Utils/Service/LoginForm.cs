@@ -33,7 +33,7 @@ namespace Utils.Service
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            if (cbUser.SelectedIndex >= 0 && loginUser_((int)Field(users_[cbUser.SelectedIndex], userIdField_), tbPassword.Text))
+            if (cbUser.SelectedIndex >= 0 && loginUser_(Convert.ToInt32(Field(users_[cbUser.SelectedIndex], userIdField_)), tbPassword.Text))
             {
                 DialogResult = DialogResult.OK;
             }

@@ -23,7 +23,7 @@ namespace Utils.UI
         private void refreshLog()
         {
             teLog.Visible = useLog_;
-            this.Height = useLog_ ? teLog.Bottom + 50 : teLog.Top;
+            this.Height = (useLog_ ? teLog.Bottom : teLog.Top) + 50;
         }
 
         public bool Abort()
@@ -81,26 +81,26 @@ namespace Utils.UI
         }
         public void SetTitle(string title, params object[] args)
         {
-            this.Text = args == null ? title : string.Format(title, args);
+            this.Text = args.Length == 0 ? title : string.Format(title, args);
             Application.DoEvents();
         }
         public void SetText(string text, params object[] args)
         {
-            this.lblTitle.Text = args == null ? text : string.Format(text, args);
+            this.lblTitle.Text = args.Length == 0 ? text : string.Format(text, args);
             Application.DoEvents();
         }
         public void SetRange(int min, int max)
         {
-            pbProgress.Value = min;
             pbProgress.Minimum = min;
             pbProgress.Maximum = max;
+            pbProgress.Value = min;
             Application.DoEvents();
         }
         public void SetSubRange(int min, int max)
         {
-            subProgress.Value = min;
             subProgress.Minimum = min;
             subProgress.Maximum = max;
+            subProgress.Value = min;
             Application.DoEvents();
         }
         public void SetProgress(int val)
