@@ -183,8 +183,8 @@ namespace Utils
 
         protected void BindData(IEnumerable<T> items)
         {
-            // Rebinding replaces every row but a pending new item's. In-memory filtering happens only when the panel
-            // doesn't filter on the database.
+            // Rebinding replaces every row but a pending new item's. In-memory filtering happens only
+            // when the panel doesn't filter on the database.
             ItemIndex.Clear();
             if (IsNewItemMode)
                 InsertItem(newItem_);

@@ -111,8 +111,8 @@ namespace iTextSharp.text.pdf.parser
         public static string GetTextFromPage(PdfReader reader, int pageNumber, ITextExtractionStrategy strategy)
         {
             var page = reader.Document.GetPage(pageNumber);
-            var letters = page.Letters.ToList();
-            var words = page.GetWords().OrderBy(w => letters.IndexOf(w.Letters[0]));
+            var drawn = page.Letters.Select((l, i) => new { l, i }).ToDictionary(x => x.l, x => x.i);
+            var words = page.GetWords().OrderBy(w => drawn[w.Letters[0]]);
             foreach (var w in words)
             {
                 var s = w.Letters[0].StartBaseLine;
