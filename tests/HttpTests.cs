@@ -61,6 +61,28 @@ namespace Tests
             listener_.Close();
         }
 
+        /// <summary>
+        /// A server on 127.0.0.1 for one GET that answers in chunks and closes before the last one.
+        /// </summary>
+        static string CutServer()
+        {
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            new Thread(() =>
+            {
+                using (var client = server.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    stream.Read(new byte[4096], 0, 4096);
+                    var answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\n"
+                        + "Transfer-Encoding: chunked\r\n\r\n8\r\nabcdefgh\r\n");
+                    stream.Write(answer, 0, answer.Length);
+                }
+                server.Stop();
+            }) { IsBackground = true }.Start();
+            return "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/";
+        }
+
         [Fact]
         public void J12_HttpCalls()
         {
@@ -89,6 +111,9 @@ namespace Tests
             Assert.False(Http.postForm(url_ + "fail", ref resp, "a", "1"));
             Assert.Contains("500", resp);
             Assert.Throws<WebException>(() => Http.getRequest(url_ + "fail", ref resp));
+            // a body that breaks off while it is read in blocks is an error, not a part of a body
+            Assert.ThrowsAny<Exception>(() => Http.getRequest(CutServer(), ref resp, 4));
+            Assert.Contains("500", resp);
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using Utils;
 using Xunit;
 
@@ -38,6 +40,50 @@ namespace Tests
             Assert.Equal(4, lines.Length);
             Assert.Matches(@"^\d\d/\d\d/\d{4} \d\d:\d\d [AP]M\tfirst$", lines[0].TrimEnd('\r'));
             Assert.EndsWith("\tdirect", lines[3].TrimEnd('\r'));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Traced()
+        {
+            Logger.FuncStart();
+            Logger.FuncEnd();
+        }
+
+        [Fact]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Logger_FuncNamesAndFailedAppend()
+        {
+            var traced = new StringWriter();
+            var listener = new System.Diagnostics.TextWriterTraceListener(traced);
+            System.Diagnostics.Trace.Listeners.Add(listener);
+            try
+            {
+                Traced();
+            }
+            finally
+            {
+                System.Diagnostics.Trace.Listeners.Remove(listener);
+            }
+            listener.Flush();
+            Assert.Contains("Traced called by Logger_FuncNamesAndFailedAppend", traced.ToString());
+            Assert.Contains("End of Traced", traced.ToString());
+
+            // an append that fails, here to a folder, still lets another thread log
+            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(dir);
+            Logger.MultiThread = true;
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => Logger.FileLog("lost", dir));
+                var other = new Thread(() => Logger.FileLog("next", Path.Combine(dir, "log.txt"))) { IsBackground = true };
+                other.Start();
+                Assert.True(other.Join(5000));
+            }
+            finally
+            {
+                Logger.MultiThread = false;
+            }
+            Assert.EndsWith("\tnext", File.ReadAllText(Path.Combine(dir, "log.txt")).TrimEnd());
         }
     }
 }

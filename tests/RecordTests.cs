@@ -32,7 +32,7 @@ namespace Tests
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Pack.MD5("abc"));
             Assert.Equal("żółw", Pack.FromBase64(Pack.ToBase64("żółw")));
 
-            Assert.Equal(new object[] { 1, "a", null, true }, Pack.UnpackTypeObjectList(Pack.PackTypeObjectList(new object[] { 1, "a", null, true })));
+            Assert.Equal(new object[] { 1, "żółw", null, true }, Pack.UnpackTypeObjectList(Pack.PackTypeObjectList(new object[] { 1, "żółw", null, true })));
 
             var rec = new Record("Id", 7, "Name", "Ann", "Score", 1.5);
             var back = new Record();

@@ -43,7 +43,10 @@ namespace Utils
             DES.Key = Encoding.GetBytes(Key);
             DES.Padding = PaddingMode.Zeros;
             var ict = DES.CreateEncryptor();
-            return ict.TransformFinalBlock(Buffer, 0, Buffer.Length);
+            var bt = ict.TransformFinalBlock(Buffer, 0, Buffer.Length);
+            ict.Dispose();
+            DES.Dispose();
+            return bt;
         }
 
         public string Encrypt3DES(string strString)
@@ -59,6 +62,8 @@ namespace Utils
             DES.Padding = PaddingMode.Zeros;
             var ict = DES.CreateDecryptor();
             var bt = ict.TransformFinalBlock(Buffer, 0, Buffer.Length);
+            ict.Dispose();
+            DES.Dispose();
             return bt;
         }
 

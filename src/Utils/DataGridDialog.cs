@@ -144,6 +144,8 @@ namespace Utils
                 var editItem = menu.MenuItems.Add("Edit");
                 editItem.Click += EditItem;
                 editItem.Tag = new int[] { rowIndex, columnIndex };
+                // A click on the row header has no column to edit.
+                editItem.Visible = columnIndex >= 0;
 
 
                 Rectangle rec = grid.GetCellDisplayRectangle(columnIndex, rowIndex, false);

@@ -58,6 +58,9 @@ namespace Utils
                 catch (Exception e)
                 {
                     Logger.Log(content.Length.ToString() + "-" + string.Format("Exception: {0}", e.Message));
+                    // A body cut short is no answer: the caller gets the error, not the part read.
+                    res.Close();
+                    throw;
                 }
             }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Threading;
 
 namespace Utils
@@ -19,19 +20,22 @@ namespace Utils
 
         public bool TraceOn = false;
 
+        // Both skip this getter and FuncStart or FuncEnd, which read them, so neither may be inlined.
         public static string MethodName
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return new StackFrame().GetMethod().Name;
+                return new StackFrame(2).GetMethod().Name;
             }
         }
 
         public static string CallerName
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return new StackTrace().GetFrame(1).GetMethod().Name;
+                return new StackTrace().GetFrame(3).GetMethod().Name;
             }
         }
 
@@ -50,12 +54,14 @@ namespace Utils
             indent_ -= (uint)step;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void FuncStart()
         {
             Output(MethodName + " called by " + CallerName);
             System.Diagnostics.Trace.Indent();
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void FuncEnd()
         {
             System.Diagnostics.Trace.Unindent();
@@ -79,7 +85,7 @@ namespace Utils
             get { return path_; }
             set 
             {
-                if (!File.Exists(value))
+                if (value != null && !File.Exists(value))
                 {
                     var fi = new FileInfo(value);
                     Directory.CreateDirectory(fi.DirectoryName);
@@ -113,10 +119,15 @@ namespace Utils
                 DTime.ToPM_AM_Time(DateTime.Now.TimeOfDay),
                 s);
 
-            File.AppendAllText(path, msg);
-
-            //releasing
-            if (mut_ != null)mut_.ReleaseMutex();
+            try
+            {
+                File.AppendAllText(path, msg);
+            }
+            finally
+            {
+                //releasing, also when the append throws
+                if (mut_ != null)mut_.ReleaseMutex();
+            }
         }
 
         public static void Trace(string s)

@@ -161,7 +161,7 @@ namespace Utils
                 else
                                     if (o.GetType() == typeof(System.String))
                 {
-                    bytes = Encoding.ASCII.GetBytes(o as String);
+                    bytes = Encoding.UTF8.GetBytes(o as String);
                     type = (byte)System.Data.DbType.String;
                 }
                 else
@@ -300,7 +300,7 @@ namespace Utils
                         if (bb2 == null || bb2.Length == 0)
                             res = "";
                         else
-                            res = Encoding.ASCII.GetString(bb2);
+                            res = Encoding.UTF8.GetString(bb2);
                         break;
                     case DbType.DateTime:
                         res = new DTime(new DateTime(BitConverter.ToInt64(bb2, 0))); break;

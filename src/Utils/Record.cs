@@ -175,7 +175,7 @@ namespace Utils
         {
             if (o != null)
             {
-                return o as string;
+                return o.ToString();
             }
             return "";
         }

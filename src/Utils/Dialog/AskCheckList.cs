@@ -74,6 +74,7 @@ namespace Utils.Dialog
                 {
                     gv.Rows[e.RowIndex].Cells[cText.Index].Value = ff.Value;
                 }
+                ff.Dispose();
             }
         }
     }

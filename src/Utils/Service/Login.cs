@@ -17,6 +17,7 @@ namespace Utils.Service
                 fl.Icon = TELBELIA.App.Icon;
             }
             fl.ShowDialog();
+            fl.Dispose();
         }
     }
 }
