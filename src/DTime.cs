@@ -614,8 +614,8 @@ public class DTime
 	}
 
 	/// <summary>
-	/// Expects the fixed "shh:mm" form from ToTime, with sign or space first. Shorter text is
-	/// left-padded with zeros to six characters, e.g. "5:30" becomes "005:30".
+	/// Expects the "shh:mm" form from ToTime, where s is a minus, a space or nothing and the hours
+	/// may have more than two digits. Shorter text is left-padded with zeros to six characters, e.g. "5:30" becomes "005:30".
 	/// </summary>
 	public static TimeSpan FromTime(string s)
 	{
@@ -623,8 +623,8 @@ public class DTime
 		if(t.Length < 6)
 		    t = new string('0', 6 - t.Length) + t;
 		int sign = t[0] == '-' ? -1 : 1;
-		int h = System.Convert.ToInt32(t.Substring(1, 2));
-		int m = System.Convert.ToInt32(t.Substring(4, 2));
+		int h = Math.Abs(System.Convert.ToInt32(t.Substring(0, t.IndexOf(':'))));
+		int m = System.Convert.ToInt32(t.Substring(t.IndexOf(':') + 1, 2));
 
 		return new TimeSpan(sign*h, sign*m, 0);
 	}

@@ -29,7 +29,10 @@ public class SignPad
 	{
 		byte[] buf = Convert.FromBase64String(s);
 		MemoryStream mem = new MemoryStream(buf);
-		Image img = Image.FromStream(mem);
+		// An image read from a stream needs it open while it lives, so a copy is handed out.
+		Image read = Image.FromStream(mem);
+		Image img = new Bitmap(read);
+		read.Dispose();
 		mem.Close();
 		return img;
 	}
@@ -46,18 +49,24 @@ public class SignPad
 		img1.Save(mem, System.Drawing.Imaging.ImageFormat.Jpeg);
 		String s2 = System.Convert.ToBase64String(mem.ToArray());
 		mem.Close();
+		img1.Dispose();
 		return s2;
 	}
 
 	public void Clear()
 	{
 		// The bitmap matches the PictureBox size at the moment of clearing, so resize the box
-		// before calling this.
+		// before calling this. The previous bitmap is disposed once the box shows the new one.
+		Image previous = img;
+		if (gr_ != null)
+			gr_.Dispose();
 		img = new Bitmap(pic_.Width, pic_.Height);
 		gr_ = Graphics.FromImage(img);
 		gr_.Clear(Color.White);
 		gr_.Save();
 		pic_.Image = img;
+		if (previous != null)
+			previous.Dispose();
 		draw = false;
 		old = Point.Empty;
 	}
@@ -82,8 +91,8 @@ public class SignPad
 		// Only drags with the left button draw; MouseDown sets the start point in old.
 		if (e.Button == MouseButtons.Left)
 		{
-			Pen p = new Pen(Brushes.Black, 5);
-			gr_.DrawLine(p, e.Location, old);
+			using (Pen p = new Pen(Brushes.Black, 5))
+				gr_.DrawLine(p, e.Location, old);
 			gr_.Save();
 			pic_.Image = img;
 			old = e.Location;
