@@ -615,7 +615,8 @@ public class DTime
 
 	/// <summary>
 	/// Expects the "shh:mm" form from ToTime, where s is a minus, a space or nothing and the hours
-	/// may have more than two digits. Shorter text is left-padded with zeros to six characters, e.g. "5:30" becomes "005:30".
+	/// may have more than two digits. Shorter text is left-padded with zeros to six characters,
+	/// e.g. "5:30" becomes "005:30".
 	/// </summary>
 	public static TimeSpan FromTime(string s)
 	{
