@@ -11,6 +11,7 @@ namespace Tests
     public class LoggerTests
     {
         [Fact]
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public void J11_Logging()
         {
             var seen = new List<string>();
@@ -40,19 +41,8 @@ namespace Tests
             Assert.Equal(4, lines.Length);
             Assert.Matches(@"^\d\d/\d\d/\d{4} \d\d:\d\d [AP]M\tfirst$", lines[0].TrimEnd('\r'));
             Assert.EndsWith("\tdirect", lines[3].TrimEnd('\r'));
-        }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        static void Traced()
-        {
-            Logger.FuncStart();
-            Logger.FuncEnd();
-        }
-
-        [Fact]
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Logger_FuncNamesAndFailedAppend()
-        {
+            // the traced method and its caller are named
             var traced = new StringWriter();
             var listener = new System.Diagnostics.TextWriterTraceListener(traced);
             System.Diagnostics.Trace.Listeners.Add(listener);
@@ -65,7 +55,7 @@ namespace Tests
                 System.Diagnostics.Trace.Listeners.Remove(listener);
             }
             listener.Flush();
-            Assert.Contains("Traced called by Logger_FuncNamesAndFailedAppend", traced.ToString());
+            Assert.Contains("Traced called by J11_Logging", traced.ToString());
             Assert.Contains("End of Traced", traced.ToString());
 
             // an append that fails, here to a folder, still lets another thread log
@@ -84,6 +74,13 @@ namespace Tests
                 Logger.MultiThread = false;
             }
             Assert.EndsWith("\tnext", File.ReadAllText(Path.Combine(dir, "log.txt")).TrimEnd());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Traced()
+        {
+            Logger.FuncStart();
+            Logger.FuncEnd();
         }
     }
 }
