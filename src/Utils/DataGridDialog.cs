@@ -169,8 +169,6 @@ namespace Utils
 
         void EditItem(object sender, EventArgs e)
         {
-            string result = string.Empty;
-
             var param = (int[])(sender as MenuItem).Tag;
             int rowIndex = param[0];
             int colIndex = param[1];
@@ -240,19 +238,19 @@ namespace Utils
 
         }
 
-        private void toolStripButton1_Click(object sender, EventArgs e)
+        private void tbNewItem_Click(object sender, EventArgs e)
         {
             data_.CreateNewItem();
         }
 
-        private void toolStripButton2_Click_1(object sender, EventArgs e)
+        private void tbSaveItem_Click(object sender, EventArgs e)
         {
             string result = string.Empty;
             if (!data_.SaveNewItem(ref result))
                 MessageBox.Show(result);
         }
 
-        private void toolStripButton3_Click(object sender, EventArgs e)
+        private void tbCancelItem_Click(object sender, EventArgs e)
         {
             data_.CancelNewItem();
         }
