@@ -39,8 +39,8 @@ namespace Utils.Dialog
                 {
                     if ((bool)row.Cells[cCheck.Index].Value)
                     {
-                        var eq = row.Tag as KeyItem;
-                        r.Add(eq.Id);
+                        var item = row.Tag as KeyItem;
+                        r.Add(item.Id);
                     }
                 }
                 return r.ToArray();
@@ -56,8 +56,8 @@ namespace Utils.Dialog
                 {
                     if ((bool)row.Cells[cCheck.Index].Value)
                     {
-                        var eq = row.Tag as KeyItem;
-                        r[eq.Id] = (row.Cells[cText.Index].Value as string);
+                        var item = row.Tag as KeyItem;
+                        r[item.Id] = (row.Cells[cText.Index].Value as string);
                     }
                 }
                 return r;
