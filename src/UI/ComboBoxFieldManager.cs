@@ -38,8 +38,7 @@ namespace UI
           items = (List<KeyValuePair<object,string>>)p.GetValue(Editor);
           foreach (KeyValuePair<object, string> item in items)
           {
-            var i = (object)item;
-            box.Items.Add(i);
+            box.Items.Add(item);
           }
         }
       }

@@ -51,7 +51,7 @@ namespace UI
         dialog.UseEmpty = true;
       }
 
-      dialog.Date = d == null ? DateTime.Today : ((DateTime?) d).Value.Date ;
+      dialog.Date = d == null ? DateTime.Today : d.Value.Date ;
 
       if( dialog.ShowDialog() == DialogResult.OK )
       {

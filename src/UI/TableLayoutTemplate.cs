@@ -27,7 +27,7 @@ namespace UI
           list.Add( ff );
           if (ff is TableFieldManager)
           {
-            list.AddRange((ff as TableFieldManager).Cell.Table.AllFields);
+            list.AddRange(ff.Cell.Table.AllFields);
           }
         }
         return list;

@@ -98,19 +98,18 @@ namespace Utils
         /// </summary>
         public static PropertyInfo GetMember(Expression<Func<T, object>> property)
         {
-            var lambda = (LambdaExpression)property;
-            if (lambda == null)
+            if (property == null)
             {
                 throw new ArgumentNullException("method");
             }
             MemberExpression memberExpression = null;
-            if (lambda.Body.NodeType == ExpressionType.Convert)
+            if (property.Body.NodeType == ExpressionType.Convert)
             {
-                memberExpression = (lambda.Body as UnaryExpression).Operand as MemberExpression;
+                memberExpression = (property.Body as UnaryExpression).Operand as MemberExpression;
             }
-            else if (lambda.Body.NodeType == ExpressionType.MemberAccess)
+            else if (property.Body.NodeType == ExpressionType.MemberAccess)
             {
-                memberExpression = lambda.Body as MemberExpression;
+                memberExpression = property.Body as MemberExpression;
             }
             if (memberExpression == null)
             {

@@ -431,7 +431,7 @@ namespace Utils
                     int row = fieldsCount + 1;
                     while (row < objects.Length)
                     {
-                        T rec = (T)(new T());
+                        T rec = new T();
                         for (int f = 0; f < fieldsCount; f++)
                         {
                             rec.set(fields[f], objects[row + f]);

@@ -51,7 +51,7 @@ namespace Utils
             var D = (int)Math.Floor(money);
             var C = (int)Math.Round((money - D) * 100);
             var sD = D <= 0 ? "" : (NumberToText(D) + " Dollar" + (D > 1 ? "s" : ""));
-            var sC = C <= 0 ? "" : (NumberToText((int)C) + " cent" + (C > 1 ? "s" : ""));
+            var sC = C <= 0 ? "" : (NumberToText(C) + " cent" + (C > 1 ? "s" : ""));
             return (sD + " " + sC).Trim();
         }
 
