@@ -51,8 +51,7 @@ namespace Utils
 
         public string Encrypt3DES(string strString)
         {
-            var bt = Encoding.GetBytes(strString);
-            return Convert.ToBase64String(this.Encrypt3DESBytes(bt));
+            return Convert.ToBase64String(this.Encrypt3DESBytes(Encoding.GetBytes(strString)));
         }
         public byte[] Decrypt3DESBytes(byte[] Buffer)
         {
@@ -70,8 +69,7 @@ namespace Utils
         public string Decrypt3DES(string strString)
         {
             var bt = Convert.FromBase64String(strString);
-            var bt2 = this.Decrypt3DESBytes(bt);
-            return Encoding.GetString(bt2).TrimEnd('\0');
+            return Encoding.GetString(this.Decrypt3DESBytes(bt)).TrimEnd('\0');
         }
     }
 }

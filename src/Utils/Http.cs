@@ -25,8 +25,7 @@ namespace Utils
                 {
                     l.Add(WebUtility.UrlEncode(pair.Key) + "=" + WebUtility.UrlEncode(pair.Value));
                 }
-            string s = String.Join<string>("&", l);
-            return s;
+            return String.Join<string>("&", l);
         }
 
         /// <summary>
@@ -88,8 +87,7 @@ namespace Utils
             req.ContentType = contentType;
             try
             {
-                string dataString = data;
-                byte[] byteArrayData = Encoding.UTF8.GetBytes(dataString);
+                byte[] byteArrayData = Encoding.UTF8.GetBytes(data);
                 // ContentLength has to be set before GetRequestStream opens the body stream.
                 req.ContentLength = byteArrayData.Length;
                 Stream requestStream = req.GetRequestStream();

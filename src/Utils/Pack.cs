@@ -64,9 +64,7 @@ namespace Utils
             writeStream.Write(clearTextBytes, 0, clearTextBytes.Length);
             writeStream.Close();
 
-            byte[] encrypted = ms.ToArray();
-
-            return encrypted;
+            return ms.ToArray();
         }
 
 
@@ -87,9 +85,7 @@ namespace Utils
             writeStream.Write(encryptedTextBytes, 0, encryptedTextBytes.Length);
             writeStream.Close();
 
-            byte[] decrypted = ms.ToArray();
-
-            return decrypted;
+            return ms.ToArray();
         }
 
         public static string MD5(byte[] bb)

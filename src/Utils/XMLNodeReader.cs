@@ -18,9 +18,7 @@ namespace Utils
                     {
                         while (reader.MoveToNextAttribute())
                         { // Read the attributes.
-                            var name = reader.Name;
-                            var val = reader.Value;
-                            this[name] = val;
+                            this[reader.Name] = reader.Value;
                         }
                         reader.MoveToElement();
                     }

@@ -42,8 +42,7 @@ namespace Utils
         }
         public static string NumberZeroLeft(int num, int needLength)
         {
-            var sNum = num.ToString();
-            return CharSpaceLeft(sNum, needLength, '0');
+            return CharSpaceLeft(num.ToString(), needLength, '0');
         }
 
         public static string MoneyToText(float money)
@@ -133,8 +132,7 @@ namespace Utils
         public static string EncodeUserPasswordBase64(string password)
         {
             var hash = new SHA256Managed();
-            var encString = Convert.ToBase64String(hash.ComputeHash(Encoding.UTF8.GetBytes(password)));
-            return encString;
+            return Convert.ToBase64String(hash.ComputeHash(Encoding.UTF8.GetBytes(password)));
         }
     }
 }
