@@ -106,7 +106,7 @@ namespace Utils
             lastStart = start;
             lastEnd = end;
 
-            lines_.Last().Words.Add(new PdfWord { Text= text, Start = start[0], End = end[0]});
+            lines_.Last().Words.Add(new PdfWord { Text= text, Start = start[Vector.I1], End = end[Vector.I1]});
 
         }
 

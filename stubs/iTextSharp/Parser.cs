@@ -39,6 +39,7 @@ namespace iTextSharp.text.pdf.parser
     /// </summary>
     public class Vector
     {
+        public const int I1 = 0;
         public const int I2 = 1;
 
         float[] v_;
