@@ -43,14 +43,14 @@ public class SignPad
 	{
 		// Scales to 200 pixels wide keeping aspect ratio, e.g. a 400x100 pad gives 200x50; a
 		// zero-width image would divide by zero.
-		Image img1 = img.GetThumbnailImage(200, 200 * img.Height / img.Width, new Image.GetThumbnailImageAbort(abort), IntPtr.Zero);
+		Image thumbnail = img.GetThumbnailImage(200, 200 * img.Height / img.Width, new Image.GetThumbnailImageAbort(abort), IntPtr.Zero);
 		MemoryStream mem = new MemoryStream();
 		// JPEG keeps the base64 text small for storage.
-		img1.Save(mem, System.Drawing.Imaging.ImageFormat.Jpeg);
-		String s2 = System.Convert.ToBase64String(mem.ToArray());
+		thumbnail.Save(mem, System.Drawing.Imaging.ImageFormat.Jpeg);
+		String base64 = System.Convert.ToBase64String(mem.ToArray());
 		mem.Close();
-		img1.Dispose();
-		return s2;
+		thumbnail.Dispose();
+		return base64;
 	}
 
 	public void Clear()

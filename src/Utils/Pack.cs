@@ -262,22 +262,22 @@ namespace Utils
                 byte length = (byte)tmp.ReadByte();
                 start += 1;
 
-                byte[] bb1 = null;
-                byte[] bb2 = null;
+                byte[] lengthBytes = null;
+                byte[] valueBytes = null;
 
                 if (length > 0)
                 {
-                    bb1 = new byte[length];
-                    int n = tmp.Read(bb1, 0, bb1.Length);
-                    start += bb1.Length;
-                    if (n != bb1.Length)
+                    lengthBytes = new byte[length];
+                    int n = tmp.Read(lengthBytes, 0, lengthBytes.Length);
+                    start += lengthBytes.Length;
+                    if (n != lengthBytes.Length)
                         throw new Exception("Wrong bytes are readed");
 
-                    int len = BitConverter.ToInt32(bb1, 0);
-                    bb2 = new byte[len];
-                    n = tmp.Read(bb2, 0, len);
+                    int len = BitConverter.ToInt32(lengthBytes, 0);
+                    valueBytes = new byte[len];
+                    n = tmp.Read(valueBytes, 0, len);
                     start += len;
-                    if (n != bb2.Length)
+                    if (n != valueBytes.Length)
                         throw new Exception("Wrong bytes are readed");
 
                     if (start >= bb.Length)
@@ -289,29 +289,29 @@ namespace Utils
                 switch ((DbType)type)
                 {
                     case DbType.Single:
-                        res = BitConverter.ToSingle(bb2, 0); break;
+                        res = BitConverter.ToSingle(valueBytes, 0); break;
                     case DbType.Double:
-                        res = BitConverter.ToDouble(bb2, 0); break;
+                        res = BitConverter.ToDouble(valueBytes, 0); break;
                     case DbType.String:
-                        if (bb2 == null || bb2.Length == 0)
+                        if (valueBytes == null || valueBytes.Length == 0)
                             res = "";
                         else
-                            res = Encoding.UTF8.GetString(bb2);
+                            res = Encoding.UTF8.GetString(valueBytes);
                         break;
                     case DbType.DateTime:
-                        res = new DTime(new DateTime(BitConverter.ToInt64(bb2, 0))); break;
+                        res = new DTime(new DateTime(BitConverter.ToInt64(valueBytes, 0))); break;
                     case DbType.Int32:
-                        res = BitConverter.ToInt32(bb2, 0); break;
+                        res = BitConverter.ToInt32(valueBytes, 0); break;
                     case DbType.UInt32:
-                        res = BitConverter.ToUInt32(bb2, 0); break;
+                        res = BitConverter.ToUInt32(valueBytes, 0); break;
                     case DbType.Int64:
-                        res = BitConverter.ToInt64(bb2, 0); break;
+                        res = BitConverter.ToInt64(valueBytes, 0); break;
                     case DbType.UInt64:
-                        res = BitConverter.ToUInt64(bb2, 0); break;
+                        res = BitConverter.ToUInt64(valueBytes, 0); break;
                     case DbType.Boolean:
-                        res = BitConverter.ToBoolean(bb2, 0); break;
+                        res = BitConverter.ToBoolean(valueBytes, 0); break;
                     case DbType.Object:
-                        res = bb2;
+                        res = valueBytes;
                         break;
                     default:
                         break;

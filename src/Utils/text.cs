@@ -77,8 +77,8 @@ namespace Utils
             }
             if (value < 100)
             {
-                var ost = value % 10;
-                return (tens[value / 10 - 2] + " " + (ost > 0 ? NumberToText(ost) : "")).Trim();
+                var remainder = value % 10;
+                return (tens[value / 10 - 2] + " " + (remainder > 0 ? NumberToText(remainder) : "")).Trim();
             }
             if (value < 1000)
             {

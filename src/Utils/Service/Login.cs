@@ -11,13 +11,13 @@ namespace Utils.Service
         
         public static void Authentificate(LoadUsersMethod loadUsers, LoginUserMethod loginUser, string userIdField = "Id", string userNameField = "Name")
         {
-            var fl = new LoginForm(loadUsers, loginUser, userIdField,userNameField);
+            var form = new LoginForm(loadUsers, loginUser, userIdField,userNameField);
             if (TELBELIA.App.Icon != null)
             {
-                fl.Icon = TELBELIA.App.Icon;
+                form.Icon = TELBELIA.App.Icon;
             }
-            fl.ShowDialog();
-            fl.Dispose();
+            form.ShowDialog();
+            form.Dispose();
         }
     }
 }
