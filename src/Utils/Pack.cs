@@ -353,7 +353,7 @@ namespace Utils
 
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 
@@ -374,7 +374,7 @@ namespace Utils
 
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 
